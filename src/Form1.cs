@@ -180,7 +180,7 @@ namespace bas_dmo3
 		private bool  ADwin_Error_Check()
 		{
 			int err;
-			err = (int) axADwin1.Last_Error;
+			err = axADwin1.Last_Error;
 			if (err != 0)
 			{			
 				// Stops polling so a repeating failure does not open a dialog on every tick.
